@@ -85,3 +85,14 @@ public class GameManager : StaticInstance<GameManager>
     {
     }
 }
+
+public enum GameState
+{
+    Starting,
+    SpawningHeroes,
+    SpawningEnemies,
+    HeroTurn,
+    EnemyTurn,
+    Win,
+    Lose,
+}

@@ -50,7 +50,7 @@ namespace _Scripts.Utilities
             Map(m => m.Mobile).Index(19);
             Map(m => m.WorkTelephone).Index(20);
             // EmisNo is mapped a second time here, so the same value appears in columns 4 and 21.
-            Map(m => m.EmisNo).Index(21);
+            Map(m => m.EmisNo, false).Index(21);
             Map(m => m.Email).Index(22);
             Map(m => m.IsHousebound).Convert(r => r.Value.IsHousebound ? "Housebound" : string.Empty).Index(23);
             Map(m => m.CareProcesses).Name("NoOfCareProcessDone").Convert(r => r.Value.CareProcesses.Count.ToString())
@@ -119,7 +119,7 @@ namespace _Scripts.Utilities
         {
             var practices = new Dictionary<string, Tuple<string, int>>();
 
-            var filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory + "\\DiabetesEight_Data\\StreamingAssets",
+            var filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DiabetesEight_Data", "StreamingAssets",
                 "Practices.xml");
             if (!File.Exists(filePath)) return practices;
 

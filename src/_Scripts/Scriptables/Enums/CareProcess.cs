@@ -1,0 +1,14 @@
+namespace _Scripts.Scriptables.Enums
+{
+    public enum CareProcess
+    {
+        Hba1C,
+        BloodPressure,
+        Cholesterol,
+        Renal,
+        Urine,
+        FootCheck,
+        BMI,
+        SmokingStatus,
+    }
+}

@@ -1,0 +1,8 @@
+namespace _Scripts.Scriptables.Enums
+{
+    public enum Faction
+    {
+        Heroes,
+        Enemies,
+    }
+}

@@ -1,0 +1,8 @@
+namespace _Scripts.Scriptables.Enums
+{
+    public enum PatientGender
+    {
+        Male,
+        Female,
+    }
+}

@@ -1,0 +1,10 @@
+namespace _Scripts.Scriptables.Enums
+{
+    public enum SmokingStatus
+    {
+        Smoker,
+        ExSmoker,
+        NeverSmoked,
+        NonSmoker,
+    }
+}
