@@ -122,17 +122,17 @@ public static class ScenePlayer
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
         float[] numbers = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float n) ? n : float.NaN).ToArray();
-        bool count(int n) => numbers.Length == n && !numbers.Any(float.IsNaN);
+        bool HasNumbers(int n) => numbers.Length == n && !numbers.Any(float.IsNaN);
         switch (words[0])
         {
-            case "wait" when count(1):
+            case "wait" when HasNumbers(1):
                 for (int i = 0; i < Math.Round(numbers[0] / Step); i++) Frame(_mouse, false, false, false, null);
                 break;
-            case "click" when count(2):
+            case "click" when HasNumbers(2):
                 Frame(new Vector3(numbers[0], numbers[1]), true, true, false, null);
                 Frame(_mouse, false, false, true, null);
                 break;
-            case "drag" when count(4):
+            case "drag" when HasNumbers(4):
                 var start = new Vector3(numbers[0], numbers[1]);
                 var end = new Vector3(numbers[2], numbers[3]);
                 Frame(start, true, true, false, null);
