@@ -78,7 +78,8 @@ public class JobTests
         {
             int index = int.Parse(station.name);
             Vector3 at = Screen(station.transform.position);
-            Assert.Equal((125 + 207.8f * index, 540f), (at.x, at.y), (a, b) => Math.Abs(a.Item1 - b.Item1) < 0.01 && Math.Abs(a.Item2 - b.Item2) < 0.01);
+            Assert.Equal(125 + 207.8f * index, at.x, 2);
+            Assert.Equal(540f, at.y, 2);
             Assert.Equal((Vector2)station.transform.position, Units.CareProcessLocationMap[index]);
         }
     }
