@@ -43,11 +43,12 @@ public static class Helpers
     }
     public static float CheckifFloat(this string value)
     {
-        // Empty or unparsable text gives 0, the same result as a real zero.
+        // Empty or unparsable text gives 0, the same result as a real zero. The patient file
+        // writes decimals with a point, so it is read that way whatever the machine's locale.
         if (value == string.Empty)
             return 0;
         float floatedvalue = 0;
-        if (float.TryParse(value, out floatedvalue))
+        if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out floatedvalue))
             return floatedvalue;
         else
             return 0;

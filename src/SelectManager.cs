@@ -116,8 +116,8 @@ public class SelectManager : StaticInstance<SelectManager>
             {
                 if (selectedUnits.Contains(u) || selectedUnits.Count == 0)
                 {
-                    // Strictly between the two thresholds: the amber band.
-                    if (u.Patient.RiskScoreFromCareProcesses < StaticInstance<UnitManager>.Instance.HighRiskThreshold && u.Patient.RiskScoreFromCareProcesses > StaticInstance<UnitManager>.Instance.LowRiskThreshold)
+                    // Between the two thresholds, both included: the amber band.
+                    if (u.Patient.RiskScoreFromCareProcesses <= StaticInstance<UnitManager>.Instance.HighRiskThreshold && u.Patient.RiskScoreFromCareProcesses >= StaticInstance<UnitManager>.Instance.LowRiskThreshold)
                     {
 
                         if (u.SpriteRenderer.color == new Color32(0, 0, 128, 255))
@@ -148,9 +148,9 @@ public class SelectManager : StaticInstance<SelectManager>
             {
                 if (selectedUnits.Contains(u) || selectedUnits.Count == 0)
                 {
-                    // Below the low threshold but above 0.1, so zero-score figures, shown black,
+                    // Below the low threshold but above 0, so zero-score figures, shown black,
                     // are never toggled here.
-                    if (u.Patient.RiskScoreFromCareProcesses < StaticInstance<UnitManager>.Instance.LowRiskThreshold && u.Patient.RiskScoreFromCareProcesses > 0.1f)
+                    if (u.Patient.RiskScoreFromCareProcesses < StaticInstance<UnitManager>.Instance.LowRiskThreshold && u.Patient.RiskScoreFromCareProcesses > 0)
                     {
 
                         if (u.SpriteRenderer.color == new Color32(0, 0, 128, 255))

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using _Scripts.Scriptables.Enums;
@@ -17,6 +18,9 @@ public class JobTests
     private static readonly Color Red = new Color32(133, 33, 24, 255);
     private static readonly Color Green = new Color32(53, 111, 53, 255);
 
+    // A locale that writes decimals with a comma and takes a point as a thousands separator.
+    private static readonly CultureInfo CommaDecimals = CultureInfo.GetCultureInfo("es-ES");
+
     private static UnitManager Units => StaticInstance<UnitManager>.Instance;
 
     [Fact]
@@ -34,12 +38,12 @@ public class JobTests
     [Fact]
     public void ImportReadsTheDesktopFileAndScoresEachPatient()
     {
-        using var scene = new PlayerScene(
+        using var scene = new PlayerScene(CommaDecimals,
             Patient(101, "Ann", 64, "Female", ThreeProcesses.Append((13, "Leeds")).Append((94, "Yes")).ToArray()),
             Patient(102, "", 40, "Male", (4, "")));
         ModelPatient ann = scene.Figure("Ann").Patient;
         Assert.Equal(("Mrs Ann Jones", 64, PatientGender.Female, "Leeds", true), (ann.FullName, ann.Age, ann.Gender, ann.Town, ann.IsHousebound));
-        Assert.Equal((70f, new DateTime(2024, 3, 1)), (ann.Hba1C.Details.Value, ann.Hba1C.Details.Date));
+        Assert.Equal((70f, new DateTime(2024, 3, 1), 5.5f), (ann.Hba1C.Details.Value, ann.Hba1C.Details.Date, ann.Cholesterol.Details.Value));
         Assert.Equal(new[] { CareProcess.Hba1C, CareProcess.BloodPressure, CareProcess.Cholesterol }, ann.CareProcesses);
         Assert.Equal(40 / (3 * 1.12f), ann.RiskScoreFromCareProcesses, 4);
         Assert.Equal("NoTitle NoFirstName Jones", scene.Figures.Single(f => f.Patient.EmisNo == 102).Patient.FullName);
@@ -138,7 +142,7 @@ public class JobTests
     [Fact]
     public void KeyEExportsTheSelectionToTheDesktopInTheClassMapLayout()
     {
-        using var scene = new PlayerScene(
+        using var scene = new PlayerScene(CommaDecimals,
             Patient(101, "Ann", 64, "Female", ThreeProcesses),
             Patient(102, "Eve", 50, "Female", ThreeProcesses.Append((1, "Z99999")).ToArray()));
         scene.Do("wait 6");
@@ -148,7 +152,7 @@ public class JobTests
         Assert.Equal(3, rows.Length);
         Assert.All(rows, r => Assert.Equal(55, r.Length));
         Assert.Equal(("NHSNumber", "PCN", "EmisNo", "EmisNo", "RiskScore", "SmokingStatus"), (rows[0][0], rows[0][1], rows[0][4], rows[0][21], rows[0][25], rows[0][54]));
-        Assert.Equal(("9434765919", "Example PCN", "101", "101", "01/02/1970", "11.9", "01/03/2024"), (rows[1][0], rows[1][1], rows[1][4], rows[1][21], rows[1][10], rows[1][25], rows[1][36]));
+        Assert.Equal(("9434765919", "Example PCN", "101", "101", "02/01/1970", "11.9", "01/03/2024"), (rows[1][0], rows[1][1], rows[1][4], rows[1][21], rows[1][10], rows[1][25], rows[1][36]));
         Assert.Equal(("Can't Find PCN", "102"), (rows[2][1], rows[2][4]));
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -17,9 +18,16 @@ sealed class PlayerScene : IDisposable
     private readonly string _home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
     private readonly StringWriter _log = new StringWriter();
     private readonly TextWriter _console = Console.Out;
+    private readonly CultureInfo _culture = CultureInfo.CurrentCulture;
 
-    public PlayerScene(params string[][] patients)
+    public PlayerScene(params string[][] patients) : this(CultureInfo.CurrentCulture, patients) { }
+
+    /// <summary>
+    /// The scene on a machine of the given locale, until disposed.
+    /// </summary>
+    public PlayerScene(CultureInfo locale, params string[][] patients)
     {
+        CultureInfo.CurrentCulture = locale;
         Directory.CreateDirectory(Desktop);
         if (patients.Length > 0) WritePatients(Desktop, patients);
         Environment.SetEnvironmentVariable("HOME", _home);
@@ -46,13 +54,14 @@ sealed class PlayerScene : IDisposable
     public void DragAround(int station)
     {
         Vector3 centre = Screen(StaticInstance<UnitManager>.Instance.CareProcessLocationMap[station]);
-        Do($"drag {centre.x - 90} {centre.y - 90} {centre.x + 90} {centre.y + 90}");
+        Do(FormattableString.Invariant($"drag {centre.x - 90} {centre.y - 90} {centre.x + 90} {centre.y + 90}"));
     }
 
     public void Dispose()
     {
         ScenePlayer.Run(new StringReader(""));
         Console.SetOut(_console);
+        CultureInfo.CurrentCulture = _culture;
         Directory.Delete(_home, true);
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -87,7 +86,7 @@ public class RuleTests
     [InlineData(70, "40", "red")]
     public void EachReadingIsColouredAgainstItsInclusiveBounds(int dateColumn, string value, string colour)
     {
-        var expected = new Dictionary<string, Color> { ["green"] = new Color(0, 153, 76), ["yellow"] = Color.yellow, ["red"] = Color.red };
+        var expected = new Dictionary<string, Color> { ["green"] = new Color32(0, 153, 76, 255), ["yellow"] = Color.yellow, ["red"] = Color.red };
         Assert.Equal(expected[colour], _readings[dateColumn](Assert.Single(Import(Patient(1, "Ann", 50, "Female", Reading(dateColumn, value))))).Indicator);
     }
 
@@ -177,7 +176,7 @@ public class RuleTests
     {
         Assert.Equal("9434765919", " 943 476\t5919\n".RemoveWhitespace());
         Assert.Equal(new[] { new DateTime(2024, 3, 1), new DateTime(1975, 1, 1), new DateTime(1890, 1, 1) }, new[] { "2024-03-01", "1975", "soon" }.Select(Helpers.CheckDateTime));
-        Assert.Equal(new[] { 4.5f, 0, 0 }, new[] { 4.5f.ToString(CultureInfo.CurrentCulture), "", "x" }.Select(Helpers.CheckifFloat));
+        Assert.Equal(new[] { 4.5f, 0, 0 }, new[] { "4.5", "", "x" }.Select(Helpers.CheckifFloat));
         Assert.Equal(new[] { 12, 0, 0 }, new[] { "12", "1.5", null }.Select(Helpers.CheckifInt));
     }
 

@@ -413,7 +413,7 @@ namespace _Scripts.Utilities
                         tempPatient.Smoking.Status = SmokingStatus.NeverSmoked;
                         // This and the same colour in returnIndicator and returnScoreFromColour
                         // must stay identical, because the score lookup matches colours exactly.
-                        tempPatient.Smoking.Indicator = new Color(0, 153, 76);
+                        tempPatient.Smoking.Indicator = new Color32(0, 153, 76, 255);
                     }
                 }
 
@@ -493,7 +493,7 @@ namespace _Scripts.Utilities
             if (Value >= UpperRange)
                 return Color.red;
             else if (Value <= LowerRange)
-                return new Color(0, 153, 76);
+                return new Color32(0, 153, 76, 255);
             else
                 return Color.yellow;
         }
@@ -509,7 +509,7 @@ namespace _Scripts.Utilities
                     return 25;
                 case Color color when colour == Color.yellow:
                     return 10;
-                case Color color when colour == new Color(0, 153, 76):
+                case Color color when colour == new Color32(0, 153, 76, 255):
                     return 5;
                 case Color color when colour == Color.blue:
                     // Blue is used only for the non-smoker status.

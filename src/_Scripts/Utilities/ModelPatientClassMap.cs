@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -36,9 +37,8 @@ namespace _Scripts.Utilities
             Map(m => m.SurName).Index(7);
             Map(m => m.FullName).Index(8);
             Map(m => m.Age).Index(9);
-            // Date of birth is written month-first, unlike every other date column, which
-            // returnDate writes day-first.
-            Map(m => m.DateOfBirth).Convert(r => r.Value.DateOfBirth.ToString("MM/dd/yyyy")).Index(10);
+            // Date of birth is written day-first, like every other date column.
+            Map(m => m.DateOfBirth).Convert(r => r.Value.DateOfBirth.ToString("dd/MM/yyyy")).Index(10);
             Map(m => m.Gender).Convert(row => row.Value.Gender.ToString()).Index(11);
             Map(m => m.HouseNameFlat).Index(12);
             Map(m => m.Street).Index(13);
@@ -57,9 +57,9 @@ namespace _Scripts.Utilities
                 .Index(24);
             // The score is rounded to two places via its string form, e.g. 3.14159 becomes "3.14";
             // float.Parse uses the current culture, so the string must match that culture's
-            // decimal separator.
+            // decimal separator. The rounded score is written with a point, like every other number.
             Map(m => m.RiskScoreFromCareProcesses).Name("RiskScore")
-                .Convert(r => Math.Round(float.Parse(r.Value.RiskScoreFromCareProcesses.ToString()), 2).ToString())
+                .Convert(r => Math.Round(float.Parse(r.Value.RiskScoreFromCareProcesses.ToString()), 2).ToString(CultureInfo.InvariantCulture))
                 .Index(25);
             // Each care-process column holds the process name when it was done and is blank
             // otherwise, so the column reads as a yes/no flag.
