@@ -40,7 +40,7 @@ public abstract class HeroUnitBase : UnitBase
        
         // The completed care-process count picks the station. It must be below the number of
         // stations, or the lookup throws.
-        _enemyTargetLocation = StaticInstance<UnitManager>.Instance.CareProcessLocationMap[Patient.CareProcesses.Count];
+        _enemyTargetLocation = UnitManager.Instance.CareProcessLocationMap[Patient.CareProcesses.Count];
         DOTween.SetTweensCapacity(20000, 1000);
         // Moves over 5 seconds to a random point within 0.5 units of the station, so figures don't
         // land on exactly the same spot.
@@ -67,7 +67,7 @@ public abstract class HeroUnitBase : UnitBase
     // Gets called when we click on this unit
     void OnMouseDown()
     {
-        if (StaticInstance<GameManager>.Instance.State != GameState.HeroTurn)
+        if (GameManager.Instance.State != GameState.HeroTurn)
         {
             return;
         }

@@ -47,18 +47,18 @@ public class SelectManager : StaticInstance<SelectManager>
             // Stored so the R, Y and G keys can query the same area again later.
             _lowerLeftOfSelection = _startPosition;
             _upperRightOfSelection = UtilsClass.GetMouseWorldPosition();
-            if(StaticInstance<UnitManager>.Instance.ListOfSelectedPatients == null)
+            if(UnitManager.Instance.ListOfSelectedPatients == null)
             {
-                StaticInstance<UnitManager>.Instance.ListOfSelectedPatients = new List<HeroUnitBase>();
+                UnitManager.Instance.ListOfSelectedPatients = new List<HeroUnitBase>();
             }
         
             // The old selection is recoloured to its band before Clear, because afterwards nothing
             // refers to it any more.
-            foreach (HeroUnitBase u in StaticInstance<UnitManager>.Instance.ListOfSelectedPatients)
+            foreach (HeroUnitBase u in UnitManager.Instance.ListOfSelectedPatients)
             {
-                u.SpriteRenderer.color = StaticInstance<UnitManager>.Instance.GetColourFromRiskScore(u.Patient.RiskScoreFromCareProcesses);
+                u.SpriteRenderer.color = UnitManager.Instance.GetColourFromRiskScore(u.Patient.RiskScoreFromCareProcesses);
             }
-            StaticInstance<UnitManager>.Instance.ListOfSelectedPatients.Clear();
+            UnitManager.Instance.ListOfSelectedPatients.Clear();
 
             foreach (Collider2D collider2D in collider2DArray)
             {
@@ -68,7 +68,7 @@ public class SelectManager : StaticInstance<SelectManager>
                     // This navy marks a selected figure, and the band keys compare against it to
                     // choose between select and deselect.
                     heroUnitBase.SpriteRenderer.color = new Color32(0, 0, 128, 255);
-                    StaticInstance<UnitManager>.Instance.ListOfSelectedPatients.Add(heroUnitBase);
+                    UnitManager.Instance.ListOfSelectedPatients.Add(heroUnitBase);
                     Debug.Log(collider2D.gameObject.GetComponent<HeroUnitBase>().Patient.FullName);
                 }
                 
@@ -77,7 +77,7 @@ public class SelectManager : StaticInstance<SelectManager>
         if (Input.GetKeyDown(KeyCode.R))
         {
             List<HeroUnitBase> allUnits = new();
-            allUnits = StaticInstance<UnitManager>.Instance.GetUnitsofType<HeroUnitBase>();
+            allUnits = UnitManager.Instance.GetUnitsofType<HeroUnitBase>();
             List<HeroUnitBase> selectedUnits = new();
             selectedUnits = getobjectsInSelection();
 
@@ -87,18 +87,18 @@ public class SelectManager : StaticInstance<SelectManager>
                 if (selectedUnits.Contains(u) || selectedUnits.Count == 0)
                 {
                     // Strictly above the high threshold: the red band of GetColourFromRiskScore.
-                    if (u.Patient.RiskScoreFromCareProcesses > StaticInstance<UnitManager>.Instance.HighRiskThreshold)
+                    if (u.Patient.RiskScoreFromCareProcesses > UnitManager.Instance.HighRiskThreshold)
                     {
                         if (u.SpriteRenderer.color == new Color32(0, 0, 128, 255))
                         {
 
-                            StaticInstance<UnitManager>.Instance.ListOfSelectedPatients.Remove(u);
+                            UnitManager.Instance.ListOfSelectedPatients.Remove(u);
                             // Must match the red value in GetColourFromRiskScore.
                             u.SpriteRenderer.color = new Color32(133, 33, 24, 255);
                         }
                         else
                         {
-                            StaticInstance<UnitManager>.Instance.ListOfSelectedPatients.Add(u);
+                            UnitManager.Instance.ListOfSelectedPatients.Add(u);
                             u.SpriteRenderer.color = new Color32(0, 0, 128, 255);
                         }
                     }
@@ -108,7 +108,7 @@ public class SelectManager : StaticInstance<SelectManager>
         if (Input.GetKeyDown(KeyCode.Y))
         {
             List<HeroUnitBase> allUnits = new();
-            allUnits = StaticInstance<UnitManager>.Instance.GetUnitsofType<HeroUnitBase>();
+            allUnits = UnitManager.Instance.GetUnitsofType<HeroUnitBase>();
             List<HeroUnitBase> selectedUnits = new();
             selectedUnits = getobjectsInSelection();
 
@@ -117,19 +117,19 @@ public class SelectManager : StaticInstance<SelectManager>
                 if (selectedUnits.Contains(u) || selectedUnits.Count == 0)
                 {
                     // Between the two thresholds, both included: the amber band.
-                    if (u.Patient.RiskScoreFromCareProcesses <= StaticInstance<UnitManager>.Instance.HighRiskThreshold && u.Patient.RiskScoreFromCareProcesses >= StaticInstance<UnitManager>.Instance.LowRiskThreshold)
+                    if (u.Patient.RiskScoreFromCareProcesses <= UnitManager.Instance.HighRiskThreshold && u.Patient.RiskScoreFromCareProcesses >= UnitManager.Instance.LowRiskThreshold)
                     {
 
                         if (u.SpriteRenderer.color == new Color32(0, 0, 128, 255))
                         {
 
-                            StaticInstance<UnitManager>.Instance.ListOfSelectedPatients.Remove(u);
+                            UnitManager.Instance.ListOfSelectedPatients.Remove(u);
                             // Must match the amber value in GetColourFromRiskScore.
                             u.SpriteRenderer.color = new Color32(181, 170, 100, 255);
                         }
                         else
                         {
-                            StaticInstance<UnitManager>.Instance.ListOfSelectedPatients.Add(u);
+                            UnitManager.Instance.ListOfSelectedPatients.Add(u);
                             u.SpriteRenderer.color = new Color32(0, 0, 128, 255);
                         }
                     }
@@ -140,7 +140,7 @@ public class SelectManager : StaticInstance<SelectManager>
         if (Input.GetKeyDown(KeyCode.G))
         {
             List<HeroUnitBase> allUnits = new();
-            allUnits = StaticInstance<UnitManager>.Instance.GetUnitsofType<HeroUnitBase>();
+            allUnits = UnitManager.Instance.GetUnitsofType<HeroUnitBase>();
             List<HeroUnitBase> selectedUnits = new();
             selectedUnits = getobjectsInSelection();
 
@@ -150,19 +150,19 @@ public class SelectManager : StaticInstance<SelectManager>
                 {
                     // Below the low threshold but above 0, so zero-score figures, shown black,
                     // are never toggled here.
-                    if (u.Patient.RiskScoreFromCareProcesses < StaticInstance<UnitManager>.Instance.LowRiskThreshold && u.Patient.RiskScoreFromCareProcesses > 0)
+                    if (u.Patient.RiskScoreFromCareProcesses < UnitManager.Instance.LowRiskThreshold && u.Patient.RiskScoreFromCareProcesses > 0)
                     {
 
                         if (u.SpriteRenderer.color == new Color32(0, 0, 128, 255))
                         {
 
-                            StaticInstance<UnitManager>.Instance.ListOfSelectedPatients.Remove(u);
+                            UnitManager.Instance.ListOfSelectedPatients.Remove(u);
                             // Must match the green value in GetColourFromRiskScore.
                             u.SpriteRenderer.color = new Color32(53, 111, 53, 255);
                         }
                         else
                         {
-                            StaticInstance<UnitManager>.Instance.ListOfSelectedPatients.Add(u);
+                            UnitManager.Instance.ListOfSelectedPatients.Add(u);
                             u.SpriteRenderer.color = new Color32(0, 0, 128, 255);
                         }
                     }
@@ -174,7 +174,7 @@ public class SelectManager : StaticInstance<SelectManager>
         {
            
             // Exports in selection order; an empty selection passes an empty list.
-            List<ModelPatient> modelPatients = StaticInstance<UnitManager>.Instance.ListOfSelectedPatients.Select(u => u.Patient).ToList();
+            List<ModelPatient> modelPatients = UnitManager.Instance.ListOfSelectedPatients.Select(u => u.Patient).ToList();
             new ExportCSV().Export(modelPatients);
         }
     }

@@ -56,7 +56,7 @@ public class UnitManager : StaticInstance<UnitManager>
     private void SpawnUnit(AvatarType t, ModelPatient p, Vector3 pos)
     {
         // Throws if no ScriptableHero of this avatar type was loaded from Resources.
-        HeroUnitBase Unit = Instantiate(StaticInstance<ResourceSystem>.Instance.GetHero(t).Prefab, pos, Quaternion.identity, transform);
+        HeroUnitBase Unit = Instantiate(ResourceSystem.Instance.GetHero(t).Prefab, pos, Quaternion.identity, transform);
         Unit.SpriteRenderer.color = GetColourFromRiskScore(p.RiskScoreFromCareProcesses);
         Unit.SetPatientDetails(p);
         Unit.PatientName = p.FullName;
@@ -150,7 +150,7 @@ public class UnitManager : StaticInstance<UnitManager>
     /// </summary>
     public void SpawnCareProcesses()
     {
-        ScriptableCareProcesses CareProcesses = StaticInstance<ResourceSystem>.Instance.GetCareProcessesSprites();
+        ScriptableCareProcesses CareProcesses = ResourceSystem.Instance.GetCareProcessesSprites();
         float Ycoord = 125f; //Starting y coord for spawning
         int count = 0;
         foreach (var Sprite in CareProcesses.Sprites)
@@ -160,7 +160,7 @@ public class UnitManager : StaticInstance<UnitManager>
             // Station n sits at screen x 125 + 207.8n pixels, so 125, 332.8, 540.6 and so on.
             float Rand6 = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector2(Ycoord, 0)).x; //Adds a spacing of 207.8 per Care Process
             Vector3 position = new Vector3(Rand6, Rand5, 0);
-            CareProcesses Enemy = StaticInstance<ResourceSystem>.Instance.GetCareProcessPreFab();
+            CareProcesses Enemy = ResourceSystem.Instance.GetCareProcessPreFab();
             Enemy.Renderer.sprite = Sprite;
             // Renaming to the index removes the "(Clone)" suffix; CareProcesses parses this name
             // in its collision check.

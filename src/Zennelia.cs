@@ -14,7 +14,7 @@ public class Zennelia : HeroUnitBase
     {
         // This hides HeroUnitBase.Start, and calling base.Start is what sends the figure to its
         // station.
-        StaticInstance<AudioSystem>.Instance.PlaySound(_someSound);
+        AudioSystem.Instance.PlaySound(_someSound);
         base.Start();
     }
 

@@ -10,7 +10,7 @@ namespace _Scripts.Units.Heroes
         [SerializeField] private AudioClip _someSound;
         private void Start()
         {
-            StaticInstance<AudioSystem>.Instance.PlaySound(_someSound, 1);
+            AudioSystem.Instance.PlaySound(_someSound, 1);
             base.Start();
         }
         public override void ExecuteMove()
