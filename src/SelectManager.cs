@@ -76,10 +76,8 @@ public class SelectManager : StaticInstance<SelectManager>
         }
         if (Input.GetKeyDown(KeyCode.R))
         {
-            List<HeroUnitBase> allUnits = new();
-            allUnits = UnitManager.Instance.GetUnitsofType<HeroUnitBase>();
-            List<HeroUnitBase> selectedUnits = new();
-            selectedUnits = getobjectsInSelection();
+            List<HeroUnitBase> allUnits = UnitManager.Instance.GetUnitsofType<HeroUnitBase>();
+            List<HeroUnitBase> selectedUnits = getobjectsInSelection();
 
             foreach (HeroUnitBase u in allUnits)
             {
@@ -107,10 +105,8 @@ public class SelectManager : StaticInstance<SelectManager>
         }
         if (Input.GetKeyDown(KeyCode.Y))
         {
-            List<HeroUnitBase> allUnits = new();
-            allUnits = UnitManager.Instance.GetUnitsofType<HeroUnitBase>();
-            List<HeroUnitBase> selectedUnits = new();
-            selectedUnits = getobjectsInSelection();
+            List<HeroUnitBase> allUnits = UnitManager.Instance.GetUnitsofType<HeroUnitBase>();
+            List<HeroUnitBase> selectedUnits = getobjectsInSelection();
 
             foreach (HeroUnitBase u in allUnits)
             {
@@ -139,10 +135,8 @@ public class SelectManager : StaticInstance<SelectManager>
         }
         if (Input.GetKeyDown(KeyCode.G))
         {
-            List<HeroUnitBase> allUnits = new();
-            allUnits = UnitManager.Instance.GetUnitsofType<HeroUnitBase>();
-            List<HeroUnitBase> selectedUnits = new();
-            selectedUnits = getobjectsInSelection();
+            List<HeroUnitBase> allUnits = UnitManager.Instance.GetUnitsofType<HeroUnitBase>();
+            List<HeroUnitBase> selectedUnits = getobjectsInSelection();
 
             foreach (HeroUnitBase u in allUnits)
             {
