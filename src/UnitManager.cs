@@ -41,9 +41,9 @@ public class UnitManager : StaticInstance<UnitManager>
         {
             // The bounds are the world positions of the screen edges, so every figure starts on
             // screen.
-            float Rand = UnityEngine.Random.Range(Camera.main.ScreenToWorldPoint(new Vector2(0, 0)).y, Camera.main.ScreenToWorldPoint(new Vector2(0, Screen.height)).y);
-            float Rand2 = UnityEngine.Random.Range(Camera.main.ScreenToWorldPoint(new Vector2(0, 0)).x, Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, 0)).x);
-            Vector3 position = new Vector3(Rand2, Rand, 0);
+            float RandomY = UnityEngine.Random.Range(Camera.main.ScreenToWorldPoint(new Vector2(0, 0)).y, Camera.main.ScreenToWorldPoint(new Vector2(0, Screen.height)).y);
+            float RandomX = UnityEngine.Random.Range(Camera.main.ScreenToWorldPoint(new Vector2(0, 0)).x, Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, 0)).x);
+            Vector3 position = new Vector3(RandomX, RandomY, 0);
             AvatarType AvatarType = getAvatarFromDemos(p.Age, p.Gender, p.IsHousebound);
             SpawnUnit(AvatarType, p, position);
         }
@@ -66,10 +66,8 @@ public class UnitManager : StaticInstance<UnitManager>
     /// Zero is black, below low is green, above high is red, and anything else is amber. With
     /// thresholds 0.3 and 0.7, 0.2 is green, 0.7 is amber and 0.8 is red.
     /// </summary>
-    public Color GetColourFromRiskScore(float RiskscoreForCarePreocesses)
+    public Color GetColourFromRiskScore(float riskscore)
     {
-
-        float riskscore = RiskscoreForCarePreocesses;
 
         if (riskscore == 0)
         {
@@ -151,15 +149,15 @@ public class UnitManager : StaticInstance<UnitManager>
     public void SpawnCareProcesses()
     {
         ScriptableCareProcesses CareProcesses = ResourceSystem.Instance.GetCareProcessesSprites();
-        float Ycoord = 125f; //Starting y coord for spawning
+        float ScreenX = 125f; //Starting screen x coord for spawning
         int count = 0;
         foreach (var Sprite in CareProcesses.Sprites)
 
         {
-            float Rand5 = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector2(0, Screen.height / 2)).y; // Calcs the Y coord of the middle of the screen
+            float MiddleY = Camera.main.ScreenToWorldPoint(new Vector2(0, Screen.height / 2)).y; // Calcs the Y coord of the middle of the screen
             // Station n sits at screen x 125 + 207.8n pixels, so 125, 332.8, 540.6 and so on.
-            float Rand6 = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector2(Ycoord, 0)).x; //Adds a spacing of 207.8 per Care Process
-            Vector3 position = new Vector3(Rand6, Rand5, 0);
+            float WorldX = Camera.main.ScreenToWorldPoint(new Vector2(ScreenX, 0)).x; //Adds a spacing of 207.8 per Care Process
+            Vector3 position = new Vector3(WorldX, MiddleY, 0);
             CareProcesses Enemy = ResourceSystem.Instance.GetCareProcessPreFab();
             Enemy.Renderer.sprite = Sprite;
             // Renaming to the index removes the "(Clone)" suffix; CareProcesses parses this name
@@ -167,7 +165,7 @@ public class UnitManager : StaticInstance<UnitManager>
             Instantiate(Enemy, position, Quaternion.identity, transform).name = count.ToString();
             // Add throws if this runs a second time, because keys restart at zero.
             CareProcessLocationMap.Add(count, position);
-            Ycoord = Ycoord + 207.8f;
+            ScreenX = ScreenX + 207.8f;
             count++;
         }
 
@@ -179,6 +177,6 @@ public class UnitManager : StaticInstance<UnitManager>
     /// </summary>
     public List<T> GetUnitsofType<T>()
     {
-        return new List<T>(FindObjectsOfType(typeof(T)).Cast<T>().ToList());
+        return FindObjectsOfType(typeof(T)).Cast<T>().ToList();
     }
 }
