@@ -67,12 +67,12 @@ namespace _Scripts.Utilities
             while (csv.Read())
             {
                 // Column 20 is read both as the skip date here and as the diagnosis date below.
-                DateTime tRiskScorecalcdate = Helpers.CheckDateTime(csv.GetField<string>(20));
+                DateTime tDiagnosisdate = Helpers.CheckDateTime(csv.GetField<string>(20));
                 DateTime tHousebounddate = Helpers.CheckDateTime(csv.GetField<string>(23));
                 // A row is skipped when its column 20 date falls within the last three months and
                 // its column 23 date is the 1890-01-01 value that every "date present" check below
                 // also rejects.
-                if (tRiskScorecalcdate > DateTime.Now.AddMonths(-3) && tHousebounddate == new DateTime(1890, 1, 1))
+                if (tDiagnosisdate > DateTime.Now.AddMonths(-3) && tHousebounddate == new DateTime(1890, 1, 1))
                 {
                     continue;
                 }
@@ -143,7 +143,7 @@ namespace _Scripts.Utilities
                     tempDate = Helpers.CheckDateTime(csv.GetField<string>(30));
                     if (tempDate != new DateTime(1890, 1, 1))
                     {
-                        var tempVal1 = new ModelValue
+                        var tempSystolic = new ModelValue
                         {
                             Date = tempDate,
                             Term = csv.GetField<string>(31) == string.Empty ? "" : csv.GetField<string>(31),
@@ -152,12 +152,12 @@ namespace _Scripts.Utilities
                             LowerRange = 151,
                             UpperRange = 181
                         };
-                        tempVal1.Indicator = returnIndicator(tempVal1.Value, tempVal1.LowerRange, tempVal1.UpperRange);
+                        tempSystolic.Indicator = returnIndicator(tempSystolic.Value, tempSystolic.LowerRange, tempSystolic.UpperRange);
                         // Only the systolic reading (bounds 151 and 181) adds to the score; the
-                        // diastolic reading in tempVal2 is coloured but adds nothing.
-                        tempPatient.RiskScoreFromCareProcesses += returnScoreFromColour(tempVal1.Indicator);
+                        // diastolic reading is coloured but adds nothing.
+                        tempPatient.RiskScoreFromCareProcesses += returnScoreFromColour(tempSystolic.Indicator);
 
-                        var tempVal2 = new ModelValue
+                        var tempDiastolic = new ModelValue
                         {
                             Date = tempDate,
                             Term = csv.GetField<string>(35) == string.Empty ? "" : csv.GetField<string>(35),
@@ -166,11 +166,11 @@ namespace _Scripts.Utilities
                             LowerRange = 91,
                             UpperRange = 111
                         };
-                        tempVal2.Indicator = returnIndicator(tempVal2.Value, tempVal2.LowerRange, tempVal2.UpperRange);
+                        tempDiastolic.Indicator = returnIndicator(tempDiastolic.Value, tempDiastolic.LowerRange, tempDiastolic.UpperRange);
 
                         // Both readings take the date from column 30, and this pair replaces the
                         // one made by the ModelBloodPressure constructor.
-                        tempPatient.BloodPressure.Details = new System.Tuple<ModelValue, ModelValue>(tempVal1, tempVal2);
+                        tempPatient.BloodPressure.Details = new Tuple<ModelValue, ModelValue>(tempSystolic, tempDiastolic);
                         tempPatient.BloodPressure.CareProcess = CareProcess.BloodPressure;
                         tempPatient.CareProcesses.Add(CareProcess.BloodPressure);
                     }
@@ -458,18 +458,18 @@ namespace _Scripts.Utilities
                 // Divides the summed score by the number of care processes, with a factor that is
                 // lower when there are more than four. For example, 60 from 3 processes gives 60 /
                 // 3.36 ≈ 17.9, and 60 from 6 processes gives 60 / 5.1 ≈ 11.8.
-                float temp = tempPatient.CareProcesses.Count;
-                if (temp == 0)
+                float careProcessCount = tempPatient.CareProcesses.Count;
+                if (careProcessCount == 0)
                 {
                     // Smoking can add points without a care process being counted, so the score is
                     // forced to zero here to avoid dividing by zero.
                     tempPatient.RiskScoreFromCareProcesses = 0;
                 }
-                else if (temp <= 4)
+                else if (careProcessCount <= 4)
                 {
                     tempPatient.RiskScoreFromCareProcesses /= (tempPatient.CareProcesses.Count * 1.12f);
                 }
-                else if (temp > 4)
+                else if (careProcessCount > 4)
                 {
                     tempPatient.RiskScoreFromCareProcesses /= (tempPatient.CareProcesses.Count * 0.85f);
                 }
