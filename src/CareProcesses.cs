@@ -32,7 +32,7 @@ public class CareProcesses : EnemyUnitBase
         if (col.gameObject.GetComponent<HeroUnitBase>().Patient.CareProcesses.Count == int.Parse(this.name))
         {
             _herosInProcess++;
-            CounterText.text = (_herosInProcess).ToString();
+            CounterText.text = _herosInProcess.ToString();
         }
     }
 }

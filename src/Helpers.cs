@@ -28,7 +28,7 @@ public static class Helpers
             return Parsed1;
         }
         // Check if it is a yyyy datetime
-        if (System.DateTime.TryParseExact(Date, "yyyy", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out System.DateTime Parsed2))
+        if (System.DateTime.TryParseExact(Date, "yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out System.DateTime Parsed2))
         {
             return Parsed2;
         }
@@ -57,9 +57,9 @@ public static class Helpers
     public static int CheckifInt(this string value)
     {
         // Unparsable or null text gives 0.
-        int floatedvalue = 0;
-        if (int.TryParse(value, out floatedvalue))
-            return floatedvalue;
+        int intvalue = 0;
+        if (int.TryParse(value, out intvalue))
+            return intvalue;
         else
             return 0;
 
