@@ -9,7 +9,7 @@ using Xunit;
 using static PlayerScene;
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md, through the player's scene and input commands.
+/// One test for each thing a user does, through the player's scene and input commands.
 /// </summary>
 public class JobTests
 {
@@ -21,15 +21,15 @@ public class JobTests
     // A locale that writes decimals with a comma and takes a point as a thousands separator.
     private static readonly CultureInfo CommaDecimals = CultureInfo.GetCultureInfo("es-ES");
 
-    private static UnitManager Units => StaticInstance<UnitManager>.Instance;
+    private static UnitManager Units => UnitManager.Instance;
 
     [Fact]
     public void StartLoadsTheAssetsAndChainsTheStatesToHeroTurn()
     {
         using var scene = new PlayerScene();
         Assert.Contains("New state: HeroTurn\nNew state: SpawningEnemies\nNew state: SpawningHeroes\nNew state: Starting\n", scene.Log);
-        Assert.Equal(GameState.HeroTurn, StaticInstance<GameManager>.Instance.State);
-        ResourceSystem resources = StaticInstance<ResourceSystem>.Instance;
+        Assert.Equal(GameState.HeroTurn, GameManager.Instance.State);
+        ResourceSystem resources = ResourceSystem.Instance;
         Assert.Equal(Enum.GetValues<AvatarType>(), resources.Heroes.Select(h => h.HeroType).OrderBy(t => t));
         Assert.NotNull(resources.GetCareProcessPreFab());
         Assert.Equal(9, resources.GetCareProcessesSprites().Sprites.Length);
@@ -173,9 +173,9 @@ public class JobTests
     {
         using (var scene = new PlayerScene(Patient(1, "Ann", 64, "Female")))
         {
-            StaticInstance<AudioSystem>.Instance.PlayMusic(new AudioClip { name = "Theme" });
+            AudioSystem.Instance.PlayMusic(new AudioClip { name = "Theme" });
             Assert.Contains("Sound: Theme at volume 1\n", scene.Log);
-            ResourceSystem resources = StaticInstance<ResourceSystem>.Instance;
+            ResourceSystem resources = ResourceSystem.Instance;
             Assert.Equal(AvatarType.Man, resources.GetHero(AvatarType.Man).HeroType);
             Assert.Contains(resources.GetRandomHero(), resources.Heroes);
             Assert.Equal(new[] { scene.Figure("Ann") }, Units.GetUnitsofType<Woman>());
@@ -192,8 +192,8 @@ public class JobTests
             scene.Do("wait 0.02");
             Assert.Empty(scene.Figures);
         }
-        Assert.Null(StaticInstance<GameManager>.Instance);
-        Assert.Null(StaticInstance<UnitManager>.Instance);
-        Assert.Null(StaticInstance<Systems>.Instance);
+        Assert.Null(GameManager.Instance);
+        Assert.Null(UnitManager.Instance);
+        Assert.Null(Systems.Instance);
     }
 }

@@ -43,7 +43,7 @@ sealed class PlayerScene : IDisposable
         foreach (string command in commands) ScenePlayer.Execute(command);
     }
 
-    public List<HeroUnitBase> Figures => StaticInstance<UnitManager>.Instance.GetUnitsofType<HeroUnitBase>();
+    public List<HeroUnitBase> Figures => UnitManager.Instance.GetUnitsofType<HeroUnitBase>();
     public HeroUnitBase Figure(string firstName) => Figures.Single(f => f.Patient.FirstName == firstName);
 
     public static Vector3 Screen(Vector3 world) => Camera.main.WorldToScreenPoint(world);
@@ -53,7 +53,7 @@ sealed class PlayerScene : IDisposable
     /// </summary>
     public void DragAround(int station)
     {
-        Vector3 centre = Screen(StaticInstance<UnitManager>.Instance.CareProcessLocationMap[station]);
+        Vector3 centre = Screen(UnitManager.Instance.CareProcessLocationMap[station]);
         Do(FormattableString.Invariant($"drag {centre.x - 90} {centre.y - 90} {centre.x + 90} {centre.y + 90}"));
     }
 

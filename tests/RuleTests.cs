@@ -11,12 +11,12 @@ using Xunit;
 using static PlayerScene;
 
 /// <summary>
-/// The rules the jobs rest on: the import's skips, colours and scores, the avatar and colour
-/// bands, the toggles, the export's columns, the helpers and the singletons.
+/// The rules the user's actions rest on: the import's skips, colours and scores, the avatar and
+/// colour bands, the toggles, the export's columns, the helpers and the singletons.
 /// </summary>
 public class RuleTests
 {
-    private static UnitManager Units => StaticInstance<UnitManager>.Instance;
+    private static UnitManager Units => UnitManager.Instance;
 
     private static List<ModelPatient> Import(params string[][] patients)
     {
@@ -184,12 +184,12 @@ public class RuleTests
     public void ASecondSingletonDestroysItsObjectAndKeepsTheFirst()
     {
         using var scene = new PlayerScene();
-        Systems first = StaticInstance<Systems>.Instance;
+        Systems first = Systems.Instance;
         var copy = new GameObject("Copy");
         copy.AddComponent<Systems>();
         Runtime.Awake(new[] { copy });
         scene.Do("wait 0.02");
-        Assert.Same(first, StaticInstance<Systems>.Instance);
+        Assert.Same(first, Systems.Instance);
         Assert.DoesNotContain(copy, Runtime.Objects);
     }
 }
