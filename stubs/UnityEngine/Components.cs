@@ -62,16 +62,21 @@ namespace UnityEngine
     {
         public Vector2 size = new Vector2(1, 1);
 
-        internal bool Overlaps(Vector2 min, Vector2 max)
+        /// <summary>
+        /// The box's lower left and upper right corners in the world.
+        /// </summary>
+        internal (Vector2 Min, Vector2 Max) Box()
         {
-            Vector3 centre = transform.position;
-            return centre.x - size.x / 2 <= max.x && centre.x + size.x / 2 >= min.x && centre.y - size.y / 2 <= max.y && centre.y + size.y / 2 >= min.y;
+            Vector2 centre = transform.position;
+            return (centre - size * 0.5f, centre + size * 0.5f);
         }
 
-        internal bool Overlaps(Collider2D other)
+        /// <summary>
+        /// Boxes that only touch at an edge overlap.
+        /// </summary>
+        internal static bool Overlaps((Vector2 Min, Vector2 Max) a, (Vector2 Min, Vector2 Max) b)
         {
-            Vector3 centre = other.transform.position;
-            return Overlaps(new Vector2(centre.x - other.size.x / 2, centre.y - other.size.y / 2), new Vector2(centre.x + other.size.x / 2, centre.y + other.size.y / 2));
+            return a.Min.x <= b.Max.x && a.Max.x >= b.Min.x && a.Min.y <= b.Max.y && a.Max.y >= b.Min.y;
         }
     }
 
@@ -94,7 +99,7 @@ namespace UnityEngine
         {
             var min = new Vector2(Mathf.Min(pointA.x, pointB.x), Mathf.Min(pointA.y, pointB.y));
             var max = new Vector2(Mathf.Max(pointA.x, pointB.x), Mathf.Max(pointA.y, pointB.y));
-            return Runtime.Colliders().Where(c => c.Overlaps(min, max)).ToArray();
+            return Runtime.Colliders().Where(c => Collider2D.Overlaps(c.Box(), (min, max))).ToArray();
         }
     }
 
